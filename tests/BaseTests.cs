@@ -1,0 +1,92 @@
+using FeedbackSunnyDifficulty;
+using RoR2;
+using UnityEngine;
+using UnityEngine.Networking;
+using Xunit;
+
+public class BaseTests {
+    private static readonly Base plugin = new GameObject("FeedbackSunnyDifficulty").AddComponent<Base>();
+
+    private static Run StartRun(DifficultyIndex difficultyIndex) {
+        Run run = new GameObject("Run").AddComponent<Run>();
+        run.selectedDifficulty = difficultyIndex;
+        return run;
+    }
+
+    private static CharacterMaster SpawnMaster(TeamIndex teamIndex) {
+        GameObject masterObject = new GameObject("Master");
+        masterObject.AddComponent<Inventory>();
+        CharacterMaster master = masterObject.AddComponent<CharacterMaster>();
+        master.teamIndex = teamIndex;
+        master.Start();
+        return master;
+    }
+
+    private static (float, float, float) BodyStats(string name, TeamIndex teamIndex) {
+        GameObject bodyObject = new GameObject(name);
+        bodyObject.AddComponent<TeamComponent>().teamIndex = teamIndex;
+        CharacterBody body = bodyObject.AddComponent<CharacterBody>();
+        body.baseMoveSpeed = 10;
+        body.baseCrit = 1;
+        body.baseAttackSpeed = 1;
+        body.RecalculateStats();
+        return (body.moveSpeed, body.crit, body.attackSpeed);
+    }
+
+    [Fact]
+    public void AwakeRegistersFourDifficultiesWithTheirIcons() {
+        foreach (var (index, serverTag, scalingValue, hardMode, icon) in new[] {
+            (plugin.thunderstormDifficultyIndex, "ts", 2.5f, false, "texDifficultyRainsoonIcon.png"),
+            (plugin.sunnyDifficultyIndex, "su", 0f, false, "texDifficultySunnyIcon.png"),
+            (plugin.calypsoDifficultyIndex, "ca", 4.5f, true, "texDifficultyCalypso.png"),
+            (plugin.tempestDifficultyIndex, "te", 6f, true, "texDifficultyTempest.png") }) {
+            DifficultyDef def = DifficultyCatalog.GetDifficultyDef(index);
+            Assert.Equal((serverTag, scalingValue, hardMode, icon), (def.serverTag, def.scalingValue, def.countsAsHardMode, def.iconSprite.name));
+        }
+    }
+
+    [Fact]
+    public void NamesDescriptionsAndDeathQuotesAreReadBackByToken() {
+        Assert.Equal("Calypso", Language.GetString("CALYPSO_NAME"));
+        Assert.StartsWith("Hell hath no fury", Language.GetString("TEMPEST_DESCRIPTION"));
+        Assert.Equal("Ana would prefer to play on Sunny.", string.Format(Language.GetString("PLAYER_DEATH_QUOTE_16"), "Ana"));
+        Assert.Equal("Try playing on \"Sunny\" mode for an easier time.", Language.GetString("PLAYER_DEATH_QUOTE_16_2P"));
+    }
+
+    [Fact]
+    public void SunnyPinsScalingWhileOtherDifficultiesKeepTheGamesOwn() {
+        foreach (DifficultyIndex index in new[] { plugin.sunnyDifficultyIndex, plugin.thunderstormDifficultyIndex }) {
+            Run run = StartRun(index);
+            run.fixedTime = 1800;
+            run.stageClearCount = 3;
+            run.RecalculateDifficultyCoefficent();
+            Assert.Equal(index == plugin.sunnyDifficultyIndex, (run.difficultyCoefficient, run.compensatedDifficultyCoefficient, run.ambientLevel, run.ambientLevelFloor) == (1f, 1f, 1f, 1));
+        }
+    }
+
+    [Fact]
+    public void SunnyGivesAPlayerOneHelperOnTheServerOnly() {
+        foreach (var (index, server, helpers) in new[] { (plugin.sunnyDifficultyIndex, true, 1), (plugin.sunnyDifficultyIndex, false, 0), (plugin.thunderstormDifficultyIndex, true, 0) }) {
+            NetworkServer.active = server;
+            Run run = StartRun(index);
+            CharacterMaster master = SpawnMaster(TeamIndex.Player);
+            PlayerCharacterMasterController player = master.gameObject.AddComponent<PlayerCharacterMasterController>();
+            run.AddPlayer(player);
+            run.AddPlayer(player);
+            Assert.Equal(helpers, master.inventory.GetItemCount(RoR2Content.Items.DrizzlePlayerHelper));
+        }
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void CalypsoAndTempestSpeedUpMonstersAndTempestAddsFury(bool tempest) {
+        StartRun(tempest ? plugin.tempestDifficultyIndex : plugin.calypsoDifficultyIndex);
+        float attackSpeed = tempest ? 1.25f : 1f;
+        Assert.Equal((13f, 11f, attackSpeed), BodyStats("LemurianBody(Clone)", TeamIndex.Monster));
+        Assert.Equal((10f, 1f, attackSpeed), BodyStats("BrotherBody(Clone)", TeamIndex.Monster));
+        Assert.Equal((10f, 1f, 1f), BodyStats("CommandoBody(Clone)", TeamIndex.Player));
+        Assert.Equal(tempest ? 1 : 0, SpawnMaster(TeamIndex.Monster).inventory.GetItemCount(RoR2Content.Items.ArmorReductionOnHit));
+        Assert.Equal(0, SpawnMaster(TeamIndex.Player).inventory.GetItemCount(RoR2Content.Items.ArmorReductionOnHit));
+    }
+}
