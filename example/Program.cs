@@ -32,7 +32,7 @@ foreach (var (name, teamIndex) in new[] { ("LemurianBody(Clone)", TeamIndex.Mons
     GameObject bodyObject = new GameObject(name);
     bodyObject.AddComponent<TeamComponent>().teamIndex = teamIndex;
     CharacterBody body = bodyObject.AddComponent<CharacterBody>();
-    body.baseMoveSpeed = 7;
+    body.baseMoveSpeed = 10;
     body.baseCrit = 1;
     body.baseAttackSpeed = 1;
     body.RecalculateStats();
@@ -41,7 +41,7 @@ foreach (var (name, teamIndex) in new[] { ("LemurianBody(Clone)", TeamIndex.Mons
 foreach (int minutes in new[] { 0, 10, 30 }) {
     run.fixedTime = minutes * 60;
     run.RecalculateDifficultyCoefficent();
-    Console.WriteLine($"{minutes} min: difficultyCoefficient {run.difficultyCoefficient}, ambientLevel {run.ambientLevel}");
+    Console.WriteLine($"{minutes} min: difficulty {run.difficultyCoefficient}, ambient level {run.ambientLevel}");
 }
 Console.WriteLine(string.Format(Language.GetString("PLAYER_DEATH_QUOTE_16"), player.name));
 return 0;

@@ -93,7 +93,7 @@ namespace RoR2 {
         public static Run instance;
         public static event Action<Run, PlayerCharacterMasterController> onPlayerFirstCreatedServer;
 
-        public DifficultyIndex selectedDifficulty = DifficultyIndex.Invalid;
+        public DifficultyIndex selectedDifficulty;
         public float fixedTime;
         public int stageClearCount;
         public float difficultyCoefficient, compensatedDifficultyCoefficient, ambientLevel;

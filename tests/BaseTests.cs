@@ -60,7 +60,11 @@ public class BaseTests {
             run.fixedTime = 1800;
             run.stageClearCount = 3;
             run.RecalculateDifficultyCoefficent();
-            Assert.Equal(index == plugin.sunnyDifficultyIndex, (run.difficultyCoefficient, run.compensatedDifficultyCoefficient, run.ambientLevel, run.ambientLevelFloor) == (1f, 1f, 1f, 1));
+            if (index == plugin.sunnyDifficultyIndex) {
+                Assert.Equal((1f, 1f, 1f, 1), (run.difficultyCoefficient, run.compensatedDifficultyCoefficient, run.ambientLevel, run.ambientLevelFloor));
+            } else {
+                Assert.True(run.difficultyCoefficient > 1 && run.ambientLevelFloor > 1);
+            }
         }
     }
 
@@ -70,7 +74,7 @@ public class BaseTests {
             NetworkServer.active = server;
             Run run = StartRun(index);
             CharacterMaster master = SpawnMaster(TeamIndex.Player);
-            PlayerCharacterMasterController player = master.gameObject.AddComponent<PlayerCharacterMasterController>();
+            var player = master.gameObject.AddComponent<PlayerCharacterMasterController>();
             run.AddPlayer(player);
             run.AddPlayer(player);
             Assert.Equal(helpers, master.inventory.GetItemCount(RoR2Content.Items.DrizzlePlayerHelper));
