@@ -19,23 +19,15 @@ if (chosen < 0) {
     Console.WriteLine("Choose one of: " + string.Join(", ", names));
     return 1;
 }
-Run run = new GameObject("Run").AddComponent<Run>();
-run.selectedDifficulty = (DifficultyIndex)chosen;
+Run run = Host.StartRun((DifficultyIndex)chosen);
 
-CharacterMaster player = SpawnMaster("Player", TeamIndex.Player);
+CharacterMaster player = Host.SpawnMaster("Player", TeamIndex.Player);
 run.AddPlayer(player.gameObject.AddComponent<PlayerCharacterMasterController>());
 Console.WriteLine($"DrizzlePlayerHelper: {player.inventory.GetItemCount(RoR2Content.Items.DrizzlePlayerHelper)}");
 
 foreach (var (name, teamIndex) in new[] { ("LemurianBody(Clone)", TeamIndex.Monster), ("BrotherBody(Clone)", TeamIndex.Monster), ("CommandoBody(Clone)", TeamIndex.Player) }) {
-    CharacterMaster master = teamIndex == TeamIndex.Player ? player : SpawnMaster(name, teamIndex);
-    master.Start();
-    GameObject bodyObject = new GameObject(name);
-    bodyObject.AddComponent<TeamComponent>().teamIndex = teamIndex;
-    CharacterBody body = bodyObject.AddComponent<CharacterBody>();
-    body.baseMoveSpeed = 10;
-    body.baseCrit = 1;
-    body.baseAttackSpeed = 1;
-    body.RecalculateStats();
+    CharacterMaster master = teamIndex == TeamIndex.Player ? player : Host.SpawnMaster(name, teamIndex);
+    CharacterBody body = Host.SpawnBody(name, teamIndex);
     Console.WriteLine($"{name}: move speed {body.moveSpeed}, crit {body.crit}, attack speed {body.attackSpeed}, ArmorReductionOnHit {master.inventory.GetItemCount(RoR2Content.Items.ArmorReductionOnHit)}");
 }
 foreach (int minutes in new[] { 0, 10, 30 }) {
@@ -45,11 +37,3 @@ foreach (int minutes in new[] { 0, 10, 30 }) {
 }
 Console.WriteLine(string.Format(Language.GetString("PLAYER_DEATH_QUOTE_16"), player.name));
 return 0;
-
-static CharacterMaster SpawnMaster(string name, TeamIndex teamIndex) {
-    GameObject masterObject = new GameObject(name);
-    masterObject.AddComponent<Inventory>();
-    CharacterMaster master = masterObject.AddComponent<CharacterMaster>();
-    master.teamIndex = teamIndex;
-    return master;
-}

@@ -7,29 +7,8 @@ using Xunit;
 public class BaseTests {
     private static readonly Base plugin = new GameObject("FeedbackSunnyDifficulty").AddComponent<Base>();
 
-    private static Run StartRun(DifficultyIndex difficultyIndex) {
-        Run run = new GameObject("Run").AddComponent<Run>();
-        run.selectedDifficulty = difficultyIndex;
-        return run;
-    }
-
-    private static CharacterMaster SpawnMaster(TeamIndex teamIndex) {
-        GameObject masterObject = new GameObject("Master");
-        masterObject.AddComponent<Inventory>();
-        CharacterMaster master = masterObject.AddComponent<CharacterMaster>();
-        master.teamIndex = teamIndex;
-        master.Start();
-        return master;
-    }
-
     private static (float, float, float) BodyStats(string name, TeamIndex teamIndex) {
-        GameObject bodyObject = new GameObject(name);
-        bodyObject.AddComponent<TeamComponent>().teamIndex = teamIndex;
-        CharacterBody body = bodyObject.AddComponent<CharacterBody>();
-        body.baseMoveSpeed = 10;
-        body.baseCrit = 1;
-        body.baseAttackSpeed = 1;
-        body.RecalculateStats();
+        CharacterBody body = Host.SpawnBody(name, teamIndex);
         return (body.moveSpeed, body.crit, body.attackSpeed);
     }
 
@@ -56,7 +35,7 @@ public class BaseTests {
     [Fact]
     public void SunnyPinsScalingWhileOtherDifficultiesKeepTheGamesOwn() {
         foreach (DifficultyIndex index in new[] { plugin.sunnyDifficultyIndex, plugin.thunderstormDifficultyIndex }) {
-            Run run = StartRun(index);
+            Run run = Host.StartRun(index);
             run.fixedTime = 1800;
             run.stageClearCount = 3;
             run.RecalculateDifficultyCoefficent();
@@ -72,8 +51,8 @@ public class BaseTests {
     public void SunnyGivesAPlayerOneHelperOnTheServerOnly() {
         foreach (var (index, server, helpers) in new[] { (plugin.sunnyDifficultyIndex, true, 1), (plugin.sunnyDifficultyIndex, false, 0), (plugin.thunderstormDifficultyIndex, true, 0) }) {
             NetworkServer.active = server;
-            Run run = StartRun(index);
-            CharacterMaster master = SpawnMaster(TeamIndex.Player);
+            Run run = Host.StartRun(index);
+            CharacterMaster master = Host.SpawnMaster("Player", TeamIndex.Player);
             var player = master.gameObject.AddComponent<PlayerCharacterMasterController>();
             run.AddPlayer(player);
             run.AddPlayer(player);
@@ -85,12 +64,12 @@ public class BaseTests {
     [InlineData(false)]
     [InlineData(true)]
     public void CalypsoAndTempestSpeedUpMonstersAndTempestAddsFury(bool tempest) {
-        StartRun(tempest ? plugin.tempestDifficultyIndex : plugin.calypsoDifficultyIndex);
+        Host.StartRun(tempest ? plugin.tempestDifficultyIndex : plugin.calypsoDifficultyIndex);
         float attackSpeed = tempest ? 1.25f : 1f;
         Assert.Equal((13f, 11f, attackSpeed), BodyStats("LemurianBody(Clone)", TeamIndex.Monster));
         Assert.Equal((10f, 1f, attackSpeed), BodyStats("BrotherBody(Clone)", TeamIndex.Monster));
         Assert.Equal((10f, 1f, 1f), BodyStats("CommandoBody(Clone)", TeamIndex.Player));
-        Assert.Equal(tempest ? 1 : 0, SpawnMaster(TeamIndex.Monster).inventory.GetItemCount(RoR2Content.Items.ArmorReductionOnHit));
-        Assert.Equal(0, SpawnMaster(TeamIndex.Player).inventory.GetItemCount(RoR2Content.Items.ArmorReductionOnHit));
+        Assert.Equal(tempest ? 1 : 0, Host.SpawnMaster("Lemurian", TeamIndex.Monster).inventory.GetItemCount(RoR2Content.Items.ArmorReductionOnHit));
+        Assert.Equal(0, Host.SpawnMaster("Player", TeamIndex.Player).inventory.GetItemCount(RoR2Content.Items.ArmorReductionOnHit));
     }
 }
