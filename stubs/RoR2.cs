@@ -5,9 +5,9 @@ using R2API;
 using UnityEngine;
 
 namespace RoR2 {
-    public enum DifficultyIndex { Invalid = -1 }
+    public enum DifficultyIndex { }
 
-    public enum TeamIndex { Neutral, Player, Monster }
+    public enum TeamIndex { Player = 1, Monster }
 
     public class DifficultyDef {
         public float scalingValue;
