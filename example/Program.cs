@@ -11,8 +11,8 @@ new GameObject("FeedbackSunnyDifficulty").AddComponent<Base>();
 
 var defs = Enumerable.Range(0, DifficultyCatalog.difficultyCount).Select(i => DifficultyCatalog.GetDifficultyDef((DifficultyIndex)i)).ToList();
 var names = defs.Select(def => Language.GetString(def.nameToken)).ToList();
-foreach (DifficultyDef def in defs) {
-    Console.WriteLine($"{Language.GetString(def.nameToken)} [{def.serverTag}] scaling {def.scalingValue}, icon {(def.iconSprite ? def.iconSprite.name : "none")}\n{Language.GetString(def.descriptionToken)}\n");
+for (int i = 0; i < defs.Count; i++) {
+    Console.WriteLine($"{names[i]} [{defs[i].serverTag}] scaling {defs[i].scalingValue}, icon {(defs[i].iconSprite ? defs[i].iconSprite.name : "none")}\n{Language.GetString(defs[i].descriptionToken)}\n");
 }
 int chosen = names.IndexOf(args.Length > 0 ? args[0] : "");
 if (chosen < 0) {
