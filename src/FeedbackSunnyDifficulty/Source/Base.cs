@@ -86,9 +86,9 @@ namespace FeedbackSunnyDifficulty { //Almost, but not entirely, unlike normal Dr
             if (!NetworkServer.active) {
                 return;
             }
-            CharacterMaster component = (bool)player ? player.GetComponent<CharacterMaster>() : null;
-            if ((bool)component && (bool)component.inventory && (run.selectedDifficulty == sunnyDifficultyIndex) && (component.inventory.GetItemCount(RoR2Content.Items.DrizzlePlayerHelper) == 0)) {
-                component.inventory.GiveItem(RoR2Content.Items.DrizzlePlayerHelper, 1);
+            CharacterMaster master = player ? player.GetComponent<CharacterMaster>() : null;
+            if (master && master.inventory && run.selectedDifficulty == sunnyDifficultyIndex && master.inventory.GetItemCount(RoR2Content.Items.DrizzlePlayerHelper) == 0) {
+                master.inventory.GiveItem(RoR2Content.Items.DrizzlePlayerHelper, 1);
             }
         }
 
